@@ -40,7 +40,8 @@ public class AdsetusManager : MonoBehaviour
 
     public void StartAds()
     {
-        // Calling this twice starts two loops, and only the later one can be stopped.
+        // A running loop is stopped first, so calling this twice still leaves one loop.
+        StopAds();
         _adsRoutine = StartCoroutine(ShowAdsetus());
     }
 

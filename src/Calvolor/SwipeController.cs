@@ -58,16 +58,23 @@ namespace Calvolor
                             {
                                 _endPosition = __touch.position;
                                 Vector2 __dir = _endPosition - _startPosition;
-                                // Only positive overshoot is clamped. A leftward or downward swipe
-                                // can scale below -1, for example -1000 px over a 800 px limit
-                                // gives -1.25.
+                                // Overshoot is clamped on both sides, so -1000 px over a 800 px
+                                // limit gives -1 rather than -1.25.
                                 if (__dir.x > MaxMovePixels.x)
                                 {
                                     __dir = new Vector2(MaxMovePixels.x, __dir.y);
                                 }
+                                if (__dir.x < -MaxMovePixels.x)
+                                {
+                                    __dir = new Vector2(-MaxMovePixels.x, __dir.y);
+                                }
                                 if (__dir.y > MaxMovePixels.y)
                                 {
                                     __dir = new Vector2(__dir.x, MaxMovePixels.y);
+                                }
+                                if (__dir.y < -MaxMovePixels.y)
+                                {
+                                    __dir = new Vector2(__dir.x, -MaxMovePixels.y);
                                 }
                                 // Example: a 400 px rise with a 1400 px limit gives y of about
                                 // 0.29.

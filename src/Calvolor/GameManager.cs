@@ -1,0 +1,33 @@
+using UnityEngine;
+using calvolor.services;
+
+namespace Calvolor
+{
+    public class GameManager : MonoBehaviour
+    {
+        public static GameManager Instance { get; private set; }
+
+        //Level being played, counted from 1
+        public int LevelNumber { get; set; }
+
+        //Saved data of each level, at index level - 1
+        public LevelData[] LevelData { get; private set; }
+
+        private void Awake()
+        {
+            if (Instance)
+            {
+                DestroyImmediate(gameObject);
+                return;
+            }
+
+            Instance = this;
+            DontDestroyOnLoad(gameObject);
+            LevelData = new LevelData[ConfigurationService.LevelsCount];
+            for (int __i = 0; __i < LevelData.Length; __i++)
+            {
+                LevelData[__i] = new LevelData(__i + 1);
+            }
+        }
+    }
+}
