@@ -47,11 +47,12 @@ public class BonusSystem : MonoBehaviour
             switch (_currentStars)
             {
                 case 1:
-                    // This overwrites any earlier rating for the level, even a higher one from a
-                    // previous run.
+                    // A lower rating never replaces a higher one from a previous run.
+                    if (config.LevelStatusesCtl[_currentLevel] < LevelStatus.Complited1)
                     config.LevelStatusesCtl[_currentLevel] = LevelStatus.Complited1;
                     break;
                 case 2:
+                    if (config.LevelStatusesCtl[_currentLevel] < LevelStatus.Complited2)
                     config.LevelStatusesCtl[_currentLevel] = LevelStatus.Complited2;
                     break;
                 case 3:

@@ -23,6 +23,7 @@ public class EndLevel : MonoBehaviour
             // Setting IsComplited first makes a pending EndGame call from the fall timer do
             // nothing, so the win result is the one saved.
             _bonusSystem.IsComplited = true;
+            _isEnded = true;
             StartCoroutine(WaitEndGame());
         }
     }

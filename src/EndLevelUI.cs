@@ -17,7 +17,9 @@ public class EndLevelUI : MonoBehaviour
         // otherwise it records the rating before play.
         _starsShower.ShowStars(_bonusSystem.CurrentStars);
 
-        // Level numbers start at 1 while LevelData starts at 0, hence the -1.
+        // Level numbers start at 1 while LevelData starts at 0, hence the -1. Only a better rating
+        // replaces the saved one.
+        if (_bonusSystem.CurrentStars > GameManager.Instance.LevelData[GameManager.Instance.LevelNumber - 1].Rating)
         GameManager.Instance.LevelData[GameManager.Instance.LevelNumber - 1].Rating = _bonusSystem.CurrentStars;
 
         _stateShower.ShowState();

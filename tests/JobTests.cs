@@ -201,6 +201,9 @@ public class JobTests
         Assert.Equal(3, Play.Bonuses.CurrentStars);
         Play.Bonuses.UpdateDate();
         Assert.Equal(new[] { LevelStatus.Complited3, LevelStatus.Opened, LevelStatus.Closed }, Config.LevelStatusesCtl.Take(3));
+        Commands("again", "star 1");
+        Play.Bonuses.UpdateDate();
+        Assert.Equal(LevelStatus.Complited3, Config.LevelStatusesCtl[0]);
     }
 
     [Fact]
@@ -266,6 +269,8 @@ public class JobTests
         Assert.True(Play.Sounds.isPlaying);
         Play.Command("wait 0.1");
         Assert.False(Play.Sounds.isPlaying);
+        Commands("again", "end", "wait 1.5");
+        Assert.Equal(2, new LevelData(1).Rating);
     }
 
     [Fact]
