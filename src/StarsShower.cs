@@ -22,9 +22,9 @@ public class StarsShower : MonoBehaviour
             // Expects at least three children with Image components, in order from the first star
             // to the last.
             _stars = new Image[3];
-            for (int __i = 0; __i < _stars.Length; __i++)
+            for (int i = 0; i < _stars.Length; i++)
             {
-                _stars[__i] = transform.GetChild(__i).GetComponent<Image>();
+                _stars[i] = transform.GetChild(i).GetComponent<Image>();
             }
             _isInited = true;
         }
@@ -34,14 +34,14 @@ public class StarsShower : MonoBehaviour
     {
         Init();
         // A count above 3 would index past the array; BonusSystem caps stars at 3.
-        for (int __i = 0; __i < count; __i++)
+        for (int i = 0; i < count; i++)
         {
-            _stars[__i].sprite = _complitedStar;
+            _stars[i].sprite = _complitedStar;
         }
         // The remaining slots are reset to closed so a reused panel shows no stale stars.
-        for (int __i = count; __i < _stars.Length; __i++)
+        for (int i = count; i < _stars.Length; i++)
         {
-            _stars[__i].sprite = _closedStar;
+            _stars[i].sprite = _closedStar;
         }
     }
 }

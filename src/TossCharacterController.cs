@@ -40,14 +40,14 @@ public class TossCharacterController : MonoBehaviour
             if (_controller.IsMoved && !_isPunched)
             {
 
-                Vector3 __dir = transform.up * _controller.MoveDir.y * 50;
+                Vector3 dir = transform.up * _controller.MoveDir.y * 50;
                 // This overwrites the value above, so only up plus right is used as the base
                 // direction.
-                __dir = (transform.up + transform.right);
-                Debug.Log(__dir);
+                dir = (transform.up + transform.right);
+                Debug.Log(dir);
                 // Swipe x scales the sideways part and swipe y scales the up and depth parts; a
                 // full swipe of (1,1) gives the sum of both axes times 50.
-                _rigidbodyDoll.velocity = new Vector3(__dir.x * _controller.MoveDir.x, __dir.y * _controller.MoveDir.y, __dir.z * _controller.MoveDir.y) * 50;
+                _rigidbodyDoll.velocity = new Vector3(dir.x * _controller.MoveDir.x, dir.y * _controller.MoveDir.y, dir.z * _controller.MoveDir.y) * 50;
 
                 // One fling per scene: after this the doll runs on physics alone.
                 _isPunched = true;

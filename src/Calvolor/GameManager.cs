@@ -24,9 +24,9 @@ namespace Calvolor
             Instance = this;
             DontDestroyOnLoad(gameObject);
             LevelData = new LevelData[ConfigurationService.LevelsCount];
-            for (int __i = 0; __i < LevelData.Length; __i++)
+            for (int i = 0; i < LevelData.Length; i++)
             {
-                LevelData[__i] = new LevelData(__i + 1);
+                LevelData[i] = new LevelData(i + 1);
             }
         }
     }

@@ -45,41 +45,41 @@ namespace Calvolor
                 // while a second finger is down.
                 if (Input.touchCount == 1)
                 {
-                    Touch __touch = Input.GetTouch(0);
-                    switch (__touch.phase)
+                    Touch touch = Input.GetTouch(0);
+                    switch (touch.phase)
                     {
                         case TouchPhase.Began:
-                            _fingerId = __touch.fingerId;
-                            _startPosition = __touch.position;
+                            _fingerId = touch.fingerId;
+                            _startPosition = touch.position;
                             break;
                         case TouchPhase.Ended:
                             // The end counts only for the finger that began the swipe.
-                            if (_fingerId == __touch.fingerId)
+                            if (_fingerId == touch.fingerId)
                             {
-                                _endPosition = __touch.position;
-                                Vector2 __dir = _endPosition - _startPosition;
+                                _endPosition = touch.position;
+                                Vector2 dir = _endPosition - _startPosition;
                                 // Overshoot is clamped on both sides, so -1000 px over a 800 px
                                 // limit gives -1 rather than -1.25.
-                                if (__dir.x > MaxMovePixels.x)
+                                if (dir.x > MaxMovePixels.x)
                                 {
-                                    __dir = new Vector2(MaxMovePixels.x, __dir.y);
+                                    dir = new Vector2(MaxMovePixels.x, dir.y);
                                 }
-                                if (__dir.x < -MaxMovePixels.x)
+                                if (dir.x < -MaxMovePixels.x)
                                 {
-                                    __dir = new Vector2(-MaxMovePixels.x, __dir.y);
+                                    dir = new Vector2(-MaxMovePixels.x, dir.y);
                                 }
-                                if (__dir.y > MaxMovePixels.y)
+                                if (dir.y > MaxMovePixels.y)
                                 {
-                                    __dir = new Vector2(__dir.x, MaxMovePixels.y);
+                                    dir = new Vector2(dir.x, MaxMovePixels.y);
                                 }
-                                if (__dir.y < -MaxMovePixels.y)
+                                if (dir.y < -MaxMovePixels.y)
                                 {
-                                    __dir = new Vector2(__dir.x, -MaxMovePixels.y);
+                                    dir = new Vector2(dir.x, -MaxMovePixels.y);
                                 }
                                 // Example: a 400 px rise with a 1400 px limit gives y of about
                                 // 0.29.
-                                __dir = new Vector2(__dir.x / MaxMovePixels.x, __dir.y / MaxMovePixels.y);
-                                _lastDir = __dir;
+                                dir = new Vector2(dir.x / MaxMovePixels.x, dir.y / MaxMovePixels.y);
+                                _lastDir = dir;
                                 _moveDir = Vector2.zero;
                                 _isMoved = true;
                                 // One swipe per activation; later touches are ignored until
