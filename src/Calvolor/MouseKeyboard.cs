@@ -55,17 +55,17 @@ namespace Calvolor
                     _isMoved = false;
                     _moveDir += new Vector2(0, _powerSpeed * Time.deltaTime);
                     // The cap only stops growth upward; W has no lower bound because it only adds.
-                    if (_moveDir.y > 1)
+                    if (_moveDir.y > MaxValue)
                     {
-                        _moveDir = new Vector2(_moveDir.x, 1);
+                        _moveDir = new Vector2(_moveDir.x, MaxValue);
                     }
                 }
                 else if (Input.GetKey(KeyCode.W))
                 {
                     _moveDir += new Vector2(0, _powerSpeed * Time.deltaTime);
-                    if (_moveDir.y > 1)
+                    if (_moveDir.y > MaxValue)
                     {
-                        _moveDir = new Vector2(_moveDir.x, 1);
+                        _moveDir = new Vector2(_moveDir.x, MaxValue);
                     }
                 }
                 else if (Input.GetKeyUp(KeyCode.W))
@@ -73,9 +73,9 @@ namespace Calvolor
                     // The release frame still adds one step, so a tap of a single frame gives a
                     // small non-zero push.
                     _moveDir += new Vector2(0, _powerSpeed * Time.deltaTime);
-                    if (_moveDir.y > 1)
+                    if (_moveDir.y > MaxValue)
                     {
-                        _moveDir = new Vector2(_moveDir.x, 1);
+                        _moveDir = new Vector2(_moveDir.x, MaxValue);
                     }
                     _w = true;
                 }
@@ -86,25 +86,25 @@ namespace Calvolor
                     _isMoved = false;
                     // A and D add opposite signs to x, so holding both together cancels out.
                     _moveDir += new Vector2(-_powerSpeed * Time.deltaTime, 0);
-                    if (_moveDir.x < -1)
+                    if (_moveDir.x < -MaxValue)
                     {
-                        _moveDir = new Vector2(-1, _moveDir.y);
+                        _moveDir = new Vector2(-MaxValue, _moveDir.y);
                     }
                 }
                 else if (Input.GetKey(KeyCode.A))
                 {
                     _moveDir += new Vector2(-_powerSpeed * Time.deltaTime, 0);
-                    if (_moveDir.x < -1)
+                    if (_moveDir.x < -MaxValue)
                     {
-                        _moveDir = new Vector2(-1, _moveDir.y);
+                        _moveDir = new Vector2(-MaxValue, _moveDir.y);
                     }
                 }
                 else if (Input.GetKeyUp(KeyCode.A))
                 {
                     _moveDir += new Vector2(-_powerSpeed * Time.deltaTime, 0);
-                    if (_moveDir.x < -1)
+                    if (_moveDir.x < -MaxValue)
                     {
-                        _moveDir = new Vector2(-1, _moveDir.y);
+                        _moveDir = new Vector2(-MaxValue, _moveDir.y);
                     }
                     _a = true;
                 }
@@ -114,25 +114,25 @@ namespace Calvolor
                     _d = false;
                     _isMoved = false;
                     _moveDir += new Vector2(_powerSpeed * Time.deltaTime, 0);
-                    if (_moveDir.x > 1)
+                    if (_moveDir.x > MaxValue)
                     {
-                        _moveDir = new Vector2(1, _moveDir.y);
+                        _moveDir = new Vector2(MaxValue, _moveDir.y);
                     }
                 }
                 else if (Input.GetKey(KeyCode.D))
                 {
                     _moveDir += new Vector2(_powerSpeed * Time.deltaTime, 0);
-                    if (_moveDir.x > 1)
+                    if (_moveDir.x > MaxValue)
                     {
-                        _moveDir = new Vector2(1, _moveDir.y);
+                        _moveDir = new Vector2(MaxValue, _moveDir.y);
                     }
                 }
                 else if (Input.GetKeyUp(KeyCode.D))
                 {
                     _moveDir += new Vector2(_powerSpeed * Time.deltaTime, 0);
-                    if (_moveDir.x > 1)
+                    if (_moveDir.x > MaxValue)
                     {
-                        _moveDir = new Vector2(1, _moveDir.y);
+                        _moveDir = new Vector2(MaxValue, _moveDir.y);
                     }
                     _d = true;
                 }
