@@ -1,4 +1,5 @@
 using Calvolor;
+using calvolor.services;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -46,10 +47,10 @@ public class StateShower : MonoBehaviour
     public void NextLevel ()
     {
         _endPanel.SetActive(false);
-        // Level 8 wraps back to level 1.
-        if (GameManager.Instance.LevelNumber != 8)
+        // The last level, 8, wraps back to level 1.
+        if (GameManager.Instance.LevelNumber != ConfigurationService.LevelsCount)
             HUD.Instance.LoadLevel(GameManager.Instance.LevelNumber + 1);
-        else if (GameManager.Instance.LevelNumber == 8)
+        else if (GameManager.Instance.LevelNumber == ConfigurationService.LevelsCount)
             HUD.Instance.LoadLevel(1);
     }
     
