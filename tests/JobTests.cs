@@ -14,7 +14,7 @@ using Xunit;
 // The engine stand-in is static state.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// One test a job of shared/JOBS.md, played through the start's scenes and commands, then the rules
+// One test a job of the game, played through the start's scenes and commands, then the rules
 // those jobs rest on.
 public class JobTests
 {
@@ -53,7 +53,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job1_SwipeFlingsTheDollAndTheLevelIsLostThreeSecondsLater()
+    public void SwipeFlingsTheDollAndTheLevelIsLostThreeSecondsLater()
     {
         Assert.False(Play.Doll.gameObject.activeSelf);
         Play.Command("swipe 100 100 500 800");
@@ -79,7 +79,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job2_SwipeGivesItsMoveOverTheScreenOncePerActivation()
+    public void SwipeGivesItsMoveOverTheScreenOncePerActivation()
     {
         Play.Command("swipe 600 1500 200 800");
         Assert.Equal(new Vector2(-0.5f, -0.5f), Swipes.MoveDir);
@@ -106,7 +106,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job3_HeldKeyChargesAndTheReleaseFiresOnce()
+    public void HeldKeyChargesAndTheReleaseFiresOnce()
     {
         Controller keys = ControllerManager.Instance.GetController(ControllerManager.MouseKeyboard);
         keys.StartAction();
@@ -150,7 +150,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job4_FirstControllerManagerSurvivesAndKeepsTheFirstControllerOfAKey()
+    public void FirstControllerManagerSurvivesAndKeepsTheFirstControllerOfAKey()
     {
         ControllerManager first = ControllerManager.Instance;
         Controller swipes = first.GetController(ControllerManager.Swipes);
@@ -170,7 +170,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job5_OnlyThePlayerPicksUpAStar()
+    public void OnlyThePlayerPicksUpAStar()
     {
         int fired = 0;
         Field<UnityEvent>(Play.Stars[0], "_onBonus").AddListener(() => fired++);
@@ -185,7 +185,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job6_EachStarPartCountsOnceAndTheThirdAddsAStar()
+    public void EachStarPartCountsOnceAndTheThirdAddsAStar()
     {
         Commands("part 1", "part 2", "part 2");
         Assert.Equal(0, Play.Bonuses.CurrentStars);
@@ -195,7 +195,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job7_StarsStopAtThreeAndTheRatingIsSaved()
+    public void StarsStopAtThreeAndTheRatingIsSaved()
     {
         Commands("star 1", "star 2", "star 3", "part 1", "part 2", "part 3");
         Assert.Equal(3, Play.Bonuses.CurrentStars);
@@ -230,7 +230,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job8_EndPointWinsAndTheFallTimerThenDoesNothing()
+    public void EndPointWinsAndTheFallTimerThenDoesNothing()
     {
         Commands("swipe 100 100 500 800", "wait 2", "end");
         Assert.Equal("finish", Play.Sounds.clip.name);
@@ -243,7 +243,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job9_FallTimerLosesALevelOnce()
+    public void FallTimerLosesALevelOnce()
     {
         Play.End.EndGame();
         Assert.Equal("Level Failed", Shown);
@@ -255,7 +255,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job10_ResultScreenShowsStoresAndSoundsTheRating()
+    public void ResultScreenShowsStoresAndSoundsTheRating()
     {
         Commands("star 1", "star 2", "end", "wait 1.5");
         Assert.Equal(new[] { "star", "star", "closed" }, Enumerable.Range(0, 3).Select(i => Play.Result.transform.GetChild(i).GetComponent<Image>().sprite.name));
@@ -274,7 +274,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job11_ResultButtonsLeadToTheNextLevelAgainOrTheMenu()
+    public void ResultButtonsLeadToTheNextLevelAgainOrTheMenu()
     {
         Play.Command("next");
         Assert.Equal((2, "Level2"), (GameManager.Instance.LevelNumber, SceneManager.GetActiveScene().name));
@@ -297,7 +297,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job12_SettingsShowTheStoredSoundAndFlipIt()
+    public void SettingsShowTheStoredSoundAndFlipIt()
     {
         Assert.Equal(1, Field<Slider>(Play.Settings, "_sound").value);
         GameObject soundOff = Field<Button>(Play.Settings, "_soundState").transform.GetChild(0).gameObject;
@@ -318,7 +318,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job13_AdsShowAtOnceAndEveryTwentySecondsInOneLoop()
+    public void AdsShowAtOnceAndEveryTwentySecondsInOneLoop()
     {
         Assert.Equal(1, Ads("ads on"));
         Assert.Equal(1, Ads("ads on"));
